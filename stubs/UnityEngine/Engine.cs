@@ -126,7 +126,7 @@ namespace UnityEngine
 
 		public static int Range(int min, int max) { return random.Next(min, max); }
 
-		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
+		public static float Range(float min, float max) { return min + random.Next(0x1000001) / (float)0x1000000 * (max - min); }
 	}
 
 	public static class Time
