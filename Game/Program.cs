@@ -14,6 +14,7 @@ public static class Program
 
 	public static GlobalInfo config;
 	static GameObject buttonSelectFighterPrefab;
+	static readonly string[] arenaNames = { "Dojo", "Temple", "Harbor" };
 	static GameObject[] arenaModels;
 	static Sprite buttonGood, buttonBad;
 	static AudioClip[] sounds;
@@ -65,7 +66,6 @@ public static class Program
 		config = new GlobalInfo { name = "GlobalInfo" };
 		config.characters = new CharacterInfo[] { Fighter(0, "Kenji", 0, true, 3), Fighter(1, "Cindy", 800, false, 3), Fighter(2, "Bruno", 1500, false, 0) };
 
-		string[] arenaNames = { "Dojo", "Temple", "Harbor" };
 		arenaModels = new GameObject[arenaNames.Length];
 		config.stages = new StageOptions[arenaNames.Length + 1];
 		config.stages[0] = new StageOptions { leftBoundary = -10, rightBoundary = 10 };
@@ -171,7 +171,7 @@ public static class Program
 		menu.sounds = sounds;
 		menu.buttonGood = buttonGood;
 		menu.buttonBad = buttonBad;
-		menu.locationNames = new string[] { "Dojo", "Temple", "Harbor" };
+		menu.locationNames = (string[])arenaNames.Clone();
 		menu.locationModels = (GameObject[])arenaModels.Clone();
 		menu.locationPrice = new int[] { 0, 600, 1200 };
 		menu.fogColor = new Color[] { new Color(0.8f, 0.8f, 0.7f), new Color(0.9f, 0.6f, 0.3f), new Color(0.3f, 0.4f, 0.6f) };
