@@ -72,7 +72,7 @@ public static class Program
 		for (int i = 0; i < arenaNames.Length; i++)
 		{
 			arenaModels[i] = new GameObject("Arena_" + arenaNames[i]);
-			config.stages[i + 1] = new StageOptions { leftBoundary = -10 - 5 * i, rightBoundary = 10 + 5 * i, prefab = arenaModels[i] };
+			config.stages[i + 1] = new StageOptions { leftBoundary = -10 - 5 * i, rightBoundary = 10 + 5 * i };
 		}
 	}
 
@@ -323,6 +323,8 @@ public static class Program
 			{
 				screen.Append(player.character.characterName + " life " + player.currentLifePoints.ToString("0.#", CultureInfo.InvariantCulture) + "\n");
 			}
+			StageOptions stage = config.selectedStage;
+			screen.Append("stage " + (stage.prefab == null ? "none" : stage.prefab.name) + " from " + stage.leftBoundary + " to " + stage.rightBoundary + "\n");
 		}
 		foreach (GameObject go in Host.Hierarchy())
 		{

@@ -899,7 +899,7 @@ public class FighterMenuManager : MonoBehaviour
         // which is stored at index +1, and the arena's prefab.
         Ufe_Config.stages[0].leftBoundary = Ufe_Config.stages[idLocationSelected + 1].leftBoundary;
         Ufe_Config.stages[0].rightBoundary = Ufe_Config.stages[idLocationSelected + 1].rightBoundary;
-        Ufe_Config.selectedStage = Ufe_Config.stages[idLocationSelected + 1];
+        Ufe_Config.selectedStage = Ufe_Config.stages[0];
         Ufe_Config.stages[0].prefab = locPrefab[idLocationSelected];
         SceneManager.LoadScene(1);
     }

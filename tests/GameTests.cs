@@ -296,8 +296,8 @@ public class GameTests : IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("enemyLvl"));
 		StageOptions[] stages = Program.config.stages;
 		Assert.Equal(new[] { stages[2].leftBoundary, stages[2].rightBoundary }, new[] { stages[0].leftBoundary, stages[0].rightBoundary });
-		Assert.Same(stages[2].prefab, stages[0].prefab);
-		Assert.Same(stages[2], Program.config.selectedStage);
+		Assert.Same(stages[0], Program.config.selectedStage);
+		Assert.Contains("stage Arena_Temple from -15 to 15", Program.Screen());
 		Assert.NotNull(Under("Player1"));
 		Assert.Contains(Host.Hierarchy(), go => go.name == "Arena_Temple(Clone)");
 	}

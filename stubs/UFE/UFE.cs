@@ -74,7 +74,7 @@ public static class UFE
 	}
 }
 
-// Placed in the fight scene with the config: starts the fight.
+// Placed in the fight scene with the config: starts the fight on the selected stage.
 public class FightEngine : MonoBehaviour
 {
 	public GlobalInfo config;
@@ -85,7 +85,7 @@ public class FightEngine : MonoBehaviour
 		UFE.fightOver = false;
 		UFE.player1 = Spawn("Player1", config.p1CharStorage);
 		UFE.player2 = Spawn("Player2", config.p2CharStorage);
-		Instantiate(config.stages[0].prefab);
+		Instantiate(config.selectedStage.prefab);
 	}
 
 	FightPlayer Spawn(string side, CharacterInfo character)
