@@ -324,7 +324,7 @@ public static class Program
 				screen.Append(player.character.characterName + " life " + player.currentLifePoints.ToString("0.#", CultureInfo.InvariantCulture) + "\n");
 			}
 			StageOptions stage = config.selectedStage;
-			screen.Append("stage " + (stage.prefab == null ? "none" : stage.prefab.name) + " from " + stage.leftBoundary + " to " + stage.rightBoundary + "\n");
+			screen.Append("stage " + (stage.prefab == null ? "none" : stage.prefab.name) + " from " + stage.leftBoundary.ToString(CultureInfo.InvariantCulture) + " to " + stage.rightBoundary.ToString(CultureInfo.InvariantCulture) + "\n");
 		}
 		foreach (GameObject go in Host.Hierarchy())
 		{
