@@ -11,7 +11,7 @@ public class AdsFight : MonoBehaviour {
 	void OnEnable()
 	{
 		
-		LANRIDORFlurry GBf = FindObjectOfType<LANRIDORFlurry> ();
+		LANRIDORFlurry gFlurry = FindObjectOfType<LANRIDORFlurry> ();
 		
 		
 		GBNHZshow.Instance.ShowNow ();
@@ -19,8 +19,8 @@ public class AdsFight : MonoBehaviour {
 		// Player 1 having life left counts as victory.
 		if (UFE.GetPlayer1 ().currentLifePoints > 0) {
 			
-			if (GBf != null) {
-				GBf.pSetEventStr ("End Fight Victory");
+			if (gFlurry != null) {
+				gFlurry.pSetEventStr ("End Fight Victory");
 			}
 
 			fightInfo.text = "Victory";
@@ -28,8 +28,8 @@ public class AdsFight : MonoBehaviour {
 			reward = 40 + PlayerPrefs.GetInt("enemyLvl") * 10;
 		} else {
 
-			if (GBf != null) {
-				GBf.pSetEventStr ("End Fight Defeat");
+			if (gFlurry != null) {
+				gFlurry.pSetEventStr ("End Fight Defeat");
 			}
 			fightInfo.text = "Defeat";
 			// Rounds half coins up: enemyLvl 3 gives 17.5, paid as 18.
@@ -42,13 +42,13 @@ public class AdsFight : MonoBehaviour {
 
 	public void LoadLevel(int id){
 
-		LANRIDORFlurry GBf = FindObjectOfType<LANRIDORFlurry> ();
+		LANRIDORFlurry gFlurry = FindObjectOfType<LANRIDORFlurry> ();
 		
 		
-		if (GBf != null) {
+		if (gFlurry != null) {
 				
-			if (id == 0) {GBf.pSetEventStr ("End Fight Back To Menu");}
-			if (id == 1) {GBf.pSetEventStr ("End Fight Play Again");}
+			if (id == 0) {gFlurry.pSetEventStr ("End Fight Back To Menu");}
+			if (id == 1) {gFlurry.pSetEventStr ("End Fight Play Again");}
 		}
 		UFE.EndGame ();
 		Application.LoadLevel (id);
