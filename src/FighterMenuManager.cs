@@ -191,12 +191,12 @@ public class FighterMenuManager : MonoBehaviour
             tempButtonSelectFighter.transform.localScale = Vector3.one;
             tempButtonSelectFighter.name = tempButtonSelectFighter.name + "Fighter_" + i + "_" + Ufe_Config.characters[i].characterName;
 
-            GameObject temp = Instantiate(Ufe_Config.characters[i].characterPrefab, personPose.position, personPose.rotation) as GameObject;
+            GameObject temp = Instantiate(Ufe_Config.characters[i].characterPrefab, personPose.position, personPose.rotation);
             persons.Add(temp);
             temp.transform.SetParent(personPose);
             temp.SetActive(false);
 
-            GameObject temp2 = Instantiate(Ufe_Config.characters[i].characterPrefab, personPoseEnemy.position, personPoseEnemy.rotation) as GameObject;
+            GameObject temp2 = Instantiate(Ufe_Config.characters[i].characterPrefab, personPoseEnemy.position, personPoseEnemy.rotation);
             personsEnemy.Add(temp2);
             temp2.transform.SetParent(personPoseEnemy);
             temp2.SetActive(false);
@@ -243,8 +243,7 @@ public class FighterMenuManager : MonoBehaviour
         for (int i = 0; i < locationModels.Length; i++)
         {
             locPrefab[i] = locationModels[i];
-            GameObject tempLocationModels = Instantiate(locationModels[i]);
-            locationModels[i] = tempLocationModels;
+            locationModels[i] = Instantiate(locationModels[i]);
         }
 
         Time.timeScale = 1;
@@ -307,10 +306,9 @@ public class FighterMenuManager : MonoBehaviour
         #region buttons
         if (fighterManag.healthLvl < fighterManag.healthLvlMax)
         {
-            int tempLvl = fighterManag.healthLvl;
             // statPrice is indexed by the current level, so it gives the price of the next step;
             // the branch only runs below the maximum.
-            int tempPrice = fighterManag.statPrice[tempLvl];
+            int tempPrice = fighterManag.statPrice[fighterManag.healthLvl];
             buttonHealthUpgrade.interactable = true;
             buttonHealthUpgrade.GetComponent<Image>().sprite = money < tempPrice ? buttonBad : buttonGood;
             buttonHealthUpgrade.GetComponentInChildren<Text>().text = tempPrice.ToString();
@@ -326,8 +324,7 @@ public class FighterMenuManager : MonoBehaviour
 
         if (fighterManag.damageLvl < fighterManag.damageLvlMax)
         {
-            int tempLvl = fighterManag.damageLvl;
-            int tempPrice = fighterManag.statPrice[tempLvl];
+            int tempPrice = fighterManag.statPrice[fighterManag.damageLvl];
             buttonDamageUpgrade.interactable = true;
             buttonDamageUpgrade.GetComponent<Image>().sprite = money < tempPrice ? buttonBad : buttonGood;
             buttonDamageUpgrade.GetComponentInChildren<Text>().text = tempPrice.ToString();
@@ -843,10 +840,8 @@ public class FighterMenuManager : MonoBehaviour
         PlayerPrefs.SetString("EnemyName", nameEnemy.text);
 
         FighterManager fighterManag = personsEnemy[rndID].GetComponent<FighterManager>();
-        int tempID;
 
-        tempID = 0;
-        FighterManager.CustomizeObject tempCustomObject = fighterManag.customize[tempID];
+        FighterManager.CustomizeObject tempCustomObject = fighterManag.customize[0];
         if (tempCustomObject.isExist)
         {
             foreach (GameObject obj in tempCustomObject.customObjects)
@@ -858,8 +853,7 @@ public class FighterMenuManager : MonoBehaviour
             tempCustomObject.customObjects[tempCustomObject.idObjectSelected].SetActive(true);
         }
 
-        tempID = 1;
-        tempCustomObject = fighterManag.customize[tempID];
+        tempCustomObject = fighterManag.customize[1];
         if (tempCustomObject.isExist)
         {
             foreach (GameObject obj in tempCustomObject.customObjects)
