@@ -911,7 +911,7 @@ public class FighterMenuManager : MonoBehaviour
                     // The damage comes from the strength of the first hit of each move, and every
                     // hit of that move uses it. Medium gives 10 / 10 = 1, times the player damage
                     // 12 at level 3 = 12.
-                    float damage = DamageReroll(tempPlayer.moves[0].attackMoves[i].hits[0].hitStrength) / 10f;
+                    float damage = DamageForStrength(tempPlayer.moves[0].attackMoves[i].hits[0].hitStrength) / 10f;
                     if (isPLayer)
                     {
                         tempPlayer.moves[0].attackMoves[i].hits[j].damageOnHit = damage * playerDamages[fightersManager[idFighter].damageLvl];
@@ -940,10 +940,10 @@ public class FighterMenuManager : MonoBehaviour
         }
     }
 
-    int DamageReroll(HitStrengh hStrenght)
+    int DamageForStrength(HitStrengh hitStrength)
     {
         int actualDamage;
-        switch (hStrenght)
+        switch (hitStrength)
         {
             case HitStrengh.LIGHT:
                 actualDamage = 5;
