@@ -898,7 +898,7 @@ public class FighterMenuManager : MonoBehaviour
         SceneManager.LoadScene(1);
     }
 
-    void SetUfeUpgrades(int idFighter, bool isPLayer = true)
+    void SetUfeUpgrades(int idFighter, bool isPlayer = true)
     {
         CharacterInfo tempPlayer = Ufe_Config.characters[idFighter];
 
@@ -912,7 +912,7 @@ public class FighterMenuManager : MonoBehaviour
                     // hit of that move uses it. Medium gives 10 / 10 = 1, times the player damage
                     // 12 at level 3 = 12.
                     float damage = DamageForStrength(tempPlayer.moves[0].attackMoves[i].hits[0].hitStrength) / 10f;
-                    if (isPLayer)
+                    if (isPlayer)
                     {
                         tempPlayer.moves[0].attackMoves[i].hits[j].damageOnHit = damage * playerDamages[fightersManager[idFighter].damageLvl];
                     }
@@ -928,7 +928,7 @@ public class FighterMenuManager : MonoBehaviour
             }
         }
 
-        if (isPLayer)
+        if (isPlayer)
         {
             tempPlayer.lifePoints = playerHealths[fightersManager[idFighter].healthLvl];
         }
